@@ -27,7 +27,7 @@ public class Item
 		public int wood, rope, metall;
 
 		public Item (string name, int id, string desc, 
-               int power, int value, ItemType type, int woodPrice, int metallPrice, int ropePrice)
+               int power, int value, ItemType type, int woodPrice, int ropePrice, int metallPrice)
 		{
 				itemName = name;
 				itemId = id;

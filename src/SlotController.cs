@@ -21,9 +21,9 @@ public class SlotController : MonoBehaviour, IDragHandler, IDropHandler {
 
 	public void UpdateSlot(InventoryController inventory){
 		item = inventory.Items [slotNumber];
-		// A slot is empty when its type is NullKey or its value is 0 or less. It is then reset and
+		// A slot is empty when its type is None or its value is 0 or less. It is then reset and
 		// its saved keys removed, so a used-up stack is not saved.
-		if (inventory.Items [slotNumber].itemType != Item.ItemType.NullKey && inventory.Items [slotNumber].itemValue > 0) {
+		if (inventory.Items [slotNumber].itemType != Item.ItemType.None && inventory.Items [slotNumber].itemValue > 0) {
 			itemIcon.enabled = true;
 			itemIcon.sprite = inventory.Items [slotNumber].itemIcon;
 			// For example, slot 3 holding 5 wood writes S_3id_ = 13 and S_3v_ = 5.
@@ -60,7 +60,7 @@ public class SlotController : MonoBehaviour, IDragHandler, IDropHandler {
 		if (inv.draggingItem) {
 			// Dropping onto a filled slot swaps the items. A MainHand item sent back to the origin
 			// is unequipped first.
-			if (item.itemType != Item.ItemType.NullKey) {
+			if (item.itemType != Item.ItemType.None) {
 				inv.Items [inv.slot_FromID] = inv.Items [slotNumber];
 				if (inv.Items [slotNumber].itemType == Item.ItemType.MainHand) {
 					inv.DropHands (inv.Items [slotNumber].itemId);
@@ -86,7 +86,7 @@ public class SlotController : MonoBehaviour, IDragHandler, IDropHandler {
 	}
 
 	public void Select() {
-		if (item.itemType != Item.ItemType.NullKey) {
+		if (item.itemType != Item.ItemType.None) {
 			if (item.itemType == Item.ItemType.MainHand || item.itemType == Item.ItemType.OffHand || item.itemType == Item.ItemType.TwoHand) {
 				inv.EquipItem (slotNumber);
 			} else if (item.itemType == Item.ItemType.Build) {

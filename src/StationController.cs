@@ -142,7 +142,7 @@ public class StationController : MonoBehaviour {
 		}
 
 		PlayerPrefs.DeleteKey("SC:"+GetComponent<BuildingController>().id);
-		// A fresh Item is treated as empty by the VOID checks in StationSlot.
+		// A fresh Item is treated as empty by the None checks in StationSlot.
 		item=new Item();
 	
 	}

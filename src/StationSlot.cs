@@ -24,7 +24,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 	/// </summary>
 	public void UpdateSlot(){
 
-		if(item.itemType != ItemType.VOID)
+		if(item.itemType != Item.ItemType.None)
 		{
 			icon.enabled=true;
 			icon.sprite=item.itemIcon;
@@ -37,7 +37,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 
 	public void OnGetItem()
 	{
-		if(item.itemType!=ItemType.VOID)
+		if(item.itemType!=Item.ItemType.None)
 		{
 			// A fully grown crop plot gives 2 of its item; everything else gives 1.
 			if(currStation.finishGrowth && currStation.cropplot){
@@ -76,7 +76,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					
 					// An item already in the slot is returned to the inventory before it is
 					// replaced.
-					if(item.itemType != ItemType.VOID)
+					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
 					}
@@ -99,7 +99,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					}
 					
 					
-					if(item.itemType != ItemType.VOID)
+					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
 					}
@@ -122,7 +122,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					}
 					
 					
-					if(item.itemType != ItemType.VOID)
+					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
 					}
@@ -145,7 +145,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					}
 					
 					
-					if(item.itemType != ItemType.VOID)
+					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
 					}
