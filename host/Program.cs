@@ -130,6 +130,8 @@ public static class Program
 			s.Append ((t.enabled ? " text " : " text(off) ") + "\"" + t.text + "\"");
 		foreach (Image i in go.GetComponents<Image> ())
 			s.Append ((i.enabled ? " image " : " image(off) ") + (i.sprite == null ? "none" : i.sprite.name) + (i.fillAmount < 1 ? string.Format (CultureInfo.InvariantCulture, " fill {0:0.00}", i.fillAmount) : "") + (i.color.a < 1 ? string.Format (CultureInfo.InvariantCulture, " alpha {0:0.00}", i.color.a) : ""));
+		foreach (Renderer r in go.GetComponents<Renderer> ())
+			s.Append ((r.enabled ? " renderer " : " renderer(off) ") + r.material.color);
 		foreach (Button b in go.GetComponents<Button> ())
 			s.Append (b.enabled ? " button" : " button(off)");
 		s.AppendLine ();

@@ -104,21 +104,19 @@ namespace UnityEngine
 			Frame ();
 		}
 
+		// A path names a root object (or, failing that, any object), then children by name or
+		// index; "Name#2" is the third object of that name.
 		public static GameObject Find (string path)
 		{
 			string[] parts = path.Split ('/');
-			GameObject go = null;
-			foreach (GameObject o in Objects)
-				if (o.transform.parent == null && o.name == parts [0]) {
-					go = o;
-					break;
-				}
+			string first = parts [0];
+			int skip = 0, hash = first.LastIndexOf ('#');
+			if (hash > 0 && int.TryParse (first.Substring (hash + 1), out skip))
+				first = first.Substring (0, hash);
+			int roots = skip, any = skip;
+			GameObject go = Objects.Find (o => o.transform.parent == null && o.name == first && roots-- == 0);
 			if (go == null)
-				foreach (GameObject o in Objects)
-					if (o.name == parts [0]) {
-						go = o;
-						break;
-					}
+				go = Objects.Find (o => o.name == first && any-- == 0);
 			for (int i = 1; i < parts.Length && go != null; i++) {
 				Transform t = go.transform, next = null;
 				int index;
