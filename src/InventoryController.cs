@@ -219,6 +219,15 @@ public class InventoryController : MonoBehaviour
 												if (Items [i].itemValue > 10) {
 														value = Items [i].itemValue - 10;
 														Items [i].itemValue = 10;
+														// The spill is counted again where it lands, so it leaves these totals first.
+														if (item.itemId == 11)
+																grassCount -= value;
+														if (item.itemId == 13)
+																woodCount -= value;
+														if (item.itemId == 12)
+																metallCount -= value;
+														if (item.itemId == 14)
+																ropeCount -= value;
 														addItemAtEmptySlot (item, value);
 														Slots [i].UpdateSlot (this);
 														break;

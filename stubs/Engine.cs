@@ -235,6 +235,9 @@ namespace UnityEngine
 		// the end of frame, then the frame's Destroy calls and a pending scene change.
 		public static void Frame ()
 		{
+			// What the host's commands destroyed between frames goes first, as it would have gone at
+			// the end of the frame that took the touch.
+			FlushDestroyed ();
 			frame++;
 			Time.time = frame * Step;
 			phase = "start";
@@ -257,10 +260,8 @@ namespace UnityEngine
 			phase = "end";
 			Resume (co => co.wait is WaitForEndOfFrame && frame >= co.readyFrame);
 			phase = "";
-			CrossPlatformInputManager_EndFrame ();
-			foreach (Object o in toDestroy.ToArray ())
-				MarkDestroyed (o);
-			toDestroy.Clear ();
+			UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.EndFrame ();
+			FlushDestroyed ();
 			if (pendingScene != null) {
 				string s = pendingScene;
 				pendingScene = null;
@@ -268,9 +269,11 @@ namespace UnityEngine
 			}
 		}
 
-		static void CrossPlatformInputManager_EndFrame ()
+		static void FlushDestroyed ()
 		{
-			UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.EndFrame ();
+			foreach (Object o in toDestroy.ToArray ())
+				MarkDestroyed (o);
+			toDestroy.Clear ();
 		}
 
 		internal static void Destroy (Object obj)

@@ -9,10 +9,18 @@ using Xunit;
 // then typed commands, one frame after each; returns what the program printed.
 public static class Play
 {
+	static string path;
+
 	public static string Start (string prefs = "")
 	{
-		string path = Path.GetTempFileName ();
+		path = Path.GetTempFileName ();
 		File.WriteAllText (path, prefs);
+		return Restart ();
+	}
+
+	// Starts the program again on the same save file, as after quitting.
+	public static string Restart ()
+	{
 		PlayerPrefs.Open (path);
 		Application.quitting = false;
 		return Capture (Program.Start);
@@ -26,11 +34,52 @@ public static class Play
 		});
 	}
 
-	// A new game, with the hook in slot 0.
-	public static void NewGame ()
+	// A new game, with the hook in slot 0; with resources, the starter chest taken too.
+	public static InventoryController NewGame (bool resources = false)
 	{
 		Start ();
 		Run ("tap Canvas/Menu/New game", "wait 1");
+		if (resources)
+			Run ("look Starter Chest", "tap Canvas/Take");
+		return Get<InventoryController> ("Canvas/Inventory");
+	}
+
+	public static PlayerController Player { get { return Get<PlayerController> ("Player"); } }
+
+	// Crafts an item from the open inventory's craft window and closes it again.
+	public static void Craft (string tab, string item)
+	{
+		Run ("tap Canvas/InventoryBtn", "tap Canvas/Craft/" + tab, "tap Canvas/Craft/" + tab + "List/" + item, "tap Canvas/Craft/Item/Craft", "tap Canvas/InventoryBtn");
+	}
+
+	// The slot number that holds the item, -1 if none.
+	public static int SlotOf (int id)
+	{
+		return Get<InventoryController> ("Canvas/Inventory").Items.FindIndex (i => i.itemId == id && i.itemName != null);
+	}
+
+	// How many of the item the inventory's slots hold.
+	public static int Count (int id)
+	{
+		int n = 0;
+		foreach (Item i in Get<InventoryController> ("Canvas/Inventory").Items)
+			if (i.itemId == id && i.itemName != null)
+				n += i.itemValue;
+		return n;
+	}
+
+	// The path of inventory slot n: 0-4 the hotbar, 5-19 the grid.
+	public static string Slot (int n)
+	{
+		return n < 5 ? "Canvas/Hotbar/" + n : "Canvas/Inventory/" + (n - 5);
+	}
+
+	// Moves the item into hotbar slot 1 and equips it.
+	public static void Equip (int id)
+	{
+		if (SlotOf (id) != 1)
+			Run ("drag " + Slot (SlotOf (id)) + " Canvas/Hotbar/1", "wait 1");
+		Run ("tap Canvas/Hotbar/1", "wait 1");
 	}
 
 	static string Capture (Action a)
