@@ -72,7 +72,13 @@ public static class Program
 				Console.WriteLine ("look works in the game");
 				return;
 			}
-			Look (target.transform.position);
+			Collider box = target.GetComponent<Collider> ();
+			Vector3 min, max;
+			if (box == null || !box.enabled)
+				min = max = target.transform.position;
+			else
+				box.Bounds (out min, out max);
+			Look ((min + max) / 2);
 			break;
 		case "wait":
 			float seconds;

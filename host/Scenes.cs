@@ -168,7 +168,7 @@ public static class Scenes
 			} else {
 				sc.cropplot = i == 10;
 				sc.treeCropplot = i == 11;
-				sc.growthSpeed = i == 10 ? 0.05f : 0.02f;
+				sc.growthSpeed = i == 10 ? 0.1f : 0.05f;
 				GameObject plant = Obj (i == 10 ? "Potato plant" : "Palm", st.transform, new Vector3 (0, 0.4f, 0), i == 10 ? "Untagged" : "Palm");
 				plant.transform.localScale = Vector3.zero;
 				if (i == 11) {

@@ -74,6 +74,21 @@ public static class Play
 		return n < 5 ? "Canvas/Hotbar/" + n : "Canvas/Inventory/" + (n - 5);
 	}
 
+	// Places a crafted chest or station from its slot onto a snap point.
+	public static void Place (int id, string snap)
+	{
+		Run ("drag " + Slot (SlotOf (id)) + " Canvas/Hotbar/1", "tap Canvas/Hotbar/1", "look " + snap, "wait 0.1", "press Attack", "release Attack", "wait 0.1");
+	}
+
+	// A copy of one of the GameController's debris prefabs (0 wood, 1 barrel, 4 bonus barrel) there,
+	// named "Debris".
+	public static GameObject Debris (int lootItemId, Vector3 position)
+	{
+		GameObject debris = UnityEngine.Object.Instantiate (Get<GameController> ("GameController").pickups [lootItemId], position, Quaternion.identity);
+		debris.name = "Debris";
+		return debris;
+	}
+
 	// Moves the item into hotbar slot 1 and equips it.
 	public static void Equip (int id)
 	{
@@ -98,6 +113,15 @@ public static class Play
 	public static GameObject Find (string path)
 	{
 		return Engine.Find (path);
+	}
+
+	// How many objects have this name.
+	public static int Number (string name)
+	{
+		int n = 0;
+		while (Engine.Find (name + "#" + n) != null)
+			n++;
+		return n;
 	}
 
 	public static T Get<T> (string path)
