@@ -233,7 +233,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner == null ? null : owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
 		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }

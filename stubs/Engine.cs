@@ -359,7 +359,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != typeof (Component) && t != typeof (MonoBehaviour) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || !serializedOnly || f.IsDefined (typeof (SerializeField))))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || !serializedOnly))
 						yield return f;
 		}
 
@@ -430,10 +430,5 @@ namespace UnityEngine
 					f.SetValue (c, Activator.CreateInstance (t, true));
 			}
 		}
-	}
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public class SerializeField : Attribute
-	{
 	}
 }

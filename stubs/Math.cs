@@ -187,12 +187,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random ();
-
-		public static void InitState (int seed)
-		{
-			rng = new System.Random (seed);
-		}
+		static readonly System.Random rng = new System.Random ();
 
 		// The int form leaves out max; the float form may return max.
 		public static int Range (int min, int max)

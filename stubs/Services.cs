@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return Engine.Step; } }
 		public static float time { get; internal set; }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public static class Input
