@@ -209,5 +209,9 @@ public class WorldTests
 		Assert.Equal (1, Play.Number ("Splash(Clone)"));
 		Play.Run ("wait 1.5");
 		Assert.Equal (0, Play.Number ("Splash(Clone)"));
+		GameObject coconut = Play.Player.buildings [11].GetComponentInChildren<PalmController> ().coco;
+		Object.Instantiate (coconut, new Vector3 (0, 2, 1.5f), Quaternion.identity);
+		Play.Run ("wait 1", "look Coconut(Clone)", "wait 0.1", "tap Canvas/Take");
+		Assert.Equal (1, Play.Count (31));
 	}
 }
