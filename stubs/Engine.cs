@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal object wait;
 		internal int readyFrame, readyStep;
 		internal float readyTime;
-		internal bool done;
 	}
 
 	public class YieldInstruction
@@ -188,10 +187,8 @@ namespace UnityEngine
 		{
 			bool more = false;
 			Guard (() => more = co.routine.MoveNext ());
-			if (!more) {
-				co.done = true;
+			if (!more)
 				return;
-			}
 			co.wait = co.routine.Current;
 			co.readyFrame = frame + 1;
 			co.readyStep = steps + 1;
@@ -205,7 +202,7 @@ namespace UnityEngine
 		static void Resume (Func<Coroutine, bool> ready)
 		{
 			foreach (Coroutine co in coroutines.ToArray ()) {
-				if (co.done || !ready (co))
+				if (!ready (co))
 					continue;
 				coroutines.Remove (co);
 				if (co.owner.IsAlive () && co.owner.gameObject.activeInHierarchy)
