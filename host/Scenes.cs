@@ -1,7 +1,6 @@
 // The two scenes, built in code with what the scripts use: their objects, tags, scripts with the
 // public fields wired, the buttons' clicks and the prefabs. Engine scene files are not written.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Utility;

@@ -1,7 +1,6 @@
 // Stand-in for the engine's UI (Image, Text, Button) and event-system interfaces: nothing is drawn,
 // the host reads these values back, and a Button's click is wired by target and method name as a
 // scene file wires it.
-using System;
 
 namespace UnityEngine.UI
 {
