@@ -51,11 +51,6 @@ namespace UnityEngine
 			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode (this);
 		}
 
-		public override string ToString ()
-		{
-			return name;
-		}
-
 		public static T Instantiate<T> (T original) where T : Object
 		{
 			return Engine.Instantiate (original, null, null);
@@ -91,10 +86,6 @@ namespace UnityEngine
 			foreach (Type t in components)
 				if (t != typeof (RectTransform))
 					AddComponent (t);
-		}
-
-		public GameObject () : this ("New Game Object")
-		{
 		}
 
 		public Transform transform { get { return _transform; } }
