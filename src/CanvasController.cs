@@ -161,6 +161,7 @@ public class CanvasController : MonoBehaviour {
 				}
 				cross.enabled = false;
 				hammerL.UpdateWindow (database.items [15]);
+				hammerL.currId = 15;
 				layerWithItem.SetActive (false);
 				itemLayers [openLayer].SetActive (false);
 				openLayer = id;

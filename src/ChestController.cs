@@ -22,9 +22,7 @@ public class ChestController : MonoBehaviour
 								// A slot loads only when its saved count is above zero; the id key
 								// alone is never checked.
 								if (PlayerPrefs.GetInt ("Ch_" + GetComponent<BuildingController> ().id + "S_" + i + "v_") > 0) {
-										items [i] = database.items [PlayerPrefs.GetInt ("Ch_" + GetComponent<BuildingController> ().id + "S_" + i + "id_")];
-										// The count is written onto the database entry returned by
-										// the lookup.
+										items [i] = database.GetItem (PlayerPrefs.GetInt ("Ch_" + GetComponent<BuildingController> ().id + "S_" + i + "id_"));
 										items [i].itemValue = PlayerPrefs.GetInt ("Ch_" + GetComponent<BuildingController> ().id + "S_" + i + "v_");
 								}
 						}

@@ -89,9 +89,7 @@ public class GameController : MonoBehaviour {
 
 				PlayerPrefs.SetInt ("b:" + emptySlots [i] + "_id", prefabId);
 
-				// Replaces the list entry at the loop index, which is always 0 because the loop
-				// breaks after its first pass.
-				buildings [i] = controller;
+				buildings [emptySlots [i]] = controller;
 				emptySlots.RemoveAt (i);
                 break;
 			}

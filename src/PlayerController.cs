@@ -155,7 +155,7 @@ public class PlayerController : MonoBehaviour {
 
 	void Attack(){
 		if (building) {
-			if (currItemRight == 1) {
+			if (currItemRight == 1 && currBuildId >= 15) {
 				if (canBuild) {
 					hammerILtroller.UpdateRef ();
 					rightAnimator.SetTrigger ("Hit");
@@ -197,6 +197,7 @@ public class PlayerController : MonoBehaviour {
 						// is set only then, so a swing at nothing can be repeated at once.
 						if (infoText.enabled) {
 							inventory.DropItem (13, 1);
+							inventory.woodCount--;
 							StartCoroutine (AxeAttack (-25));
 							attack = true;
 						}

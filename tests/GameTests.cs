@@ -137,8 +137,9 @@ public class GameTests
 		Play.Craft ("Tools", "Hammer");
 		Play.Equip (1);
 		Assert.True (Play.Find ("Canvas/HammerBtn").activeSelf);
-		Play.Run ("tap Canvas/HammerBtn", "tap Canvas/HammerWindow/Foundation", "press Attack", "release Attack");
+		Play.Run ("tap Canvas/HammerBtn", "tap Canvas/HammerWindow/Wall", "tap Canvas/HammerBtn", "tap Canvas/HammerBtn", "press Attack", "release Attack");
 		Assert.NotNull (Play.Find ("Foundation(Clone)"));
+		Assert.Null (Play.Find ("Wall(Clone)"));
 		Play.Run ("tap Canvas/HammerBtn", "press Attack", "release Attack", "look Foundation2/East", "wait 0.1");
 		Assert.Equal (Color.green, Play.Get<Renderer> ("Foundation(Clone)").material.color);
 		Play.Run ("press Attack", "release Attack", "wait 0.1");
@@ -165,10 +166,14 @@ public class GameTests
 	{
 		InventoryController inv = Play.NewGame (true);
 		Play.Craft ("Build", "Chest");
-		Play.Run ("drag " + Play.Slot (Play.SlotOf (5)) + " Canvas/Hotbar/1", "tap Canvas/Hotbar/1", "look Foundation2/Fur", "wait 0.1");
+		Play.Craft ("Tools", "Hammer");
+		Play.Equip (1);
+		int wood = Play.Count (13), metal = Play.Count (12);
+		Play.Run ("tap Canvas/HammerBtn", "tap Canvas/HammerBtn", "drag " + Play.Slot (Play.SlotOf (5)) + " Canvas/Hotbar/2", "tap Canvas/Hotbar/2", "look Foundation2/Fur", "wait 0.1");
 		Assert.Equal (Color.green, Play.Get<Renderer> ("Chest(Clone)").material.color);
 		Play.Run ("press Attack", "release Attack", "wait 0.1");
 		Assert.Equal (-1, Play.SlotOf (5));
+		Assert.Equal (new[] { wood, metal }, new[] { Play.Count (13), Play.Count (12) });
 		Assert.Equal (7, PlayerPrefs.GetInt ("b:3_id"));
 	}
 
@@ -188,6 +193,7 @@ public class GameTests
 		Play.Run ("tap Canvas/HammerBtn", "tap Canvas/HammerWindow/Repair", "press Attack", "release Attack", "wait 0.1", "press Attack", "release Attack", "wait 1");
 		Assert.Equal ("Pillart: 100hp", Play.Get<Text> ("Canvas/Info").text);
 		Assert.Equal (wood - 1, Play.Count (13));
+		Assert.Equal (wood - 1, inv.woodCount);
 		Play.Equip (2);
 		for (int i = 0; i < 4; i++)
 			Play.Run ("press Attack", "release Attack", "wait 1");
@@ -219,8 +225,10 @@ public class GameTests
 		GameController gc = Play.Get<GameController> ("GameController");
 		Assert.Equal (1, gc.emptySlots [0]);
 		Assert.Null (Play.Find ("Foundation(Clone)#1"));
-		gc.OnSaveBuilding (new Vector3 (2, 0, 0), Vector3.zero, 3, Play.Get<BuildingController> ("Foundation(Clone)"));
+		BuildingController first = Play.Get<BuildingController> ("Foundation(Clone)");
+		gc.OnSaveBuilding (new Vector3 (2, 0, 0), Vector3.zero, 3, Object.Instantiate (gc.buildingsPrefabs [3]).GetComponent<BuildingController> ());
 		Assert.Equal (new[] { 3, 2 }, new[] { PlayerPrefs.GetInt ("b:1_id"), PlayerPrefs.GetInt ("BC") });
 		Assert.Empty (gc.emptySlots);
+		Assert.Same (first, gc.buildings [0]);
 	}
 }

@@ -106,6 +106,9 @@ public class WorldTests
 		Assert.Equal ("Metall", Play.Get<Image> ("Canvas/Chest/0/Icon").sprite.name);
 		Play.Run ("tap Canvas/Chest/0");
 		Assert.Equal (30, Play.Count (12));
+		Play.Debris (3, new Vector3 (0, 0, 2.5f));
+		Play.Run ("look Debris", "wait 0.1", "tap Canvas/Take");
+		Assert.Equal (31, Play.Count (12));
 	}
 
 	[Fact]
