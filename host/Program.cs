@@ -43,6 +43,10 @@ public static class Program
 				Console.WriteLine ("usage: drag PATH PATH");
 				break;
 			}
+			if (!from.activeInHierarchy || !to.activeInHierarchy || Canvas.Hides (from) || Canvas.Hides (to)) {
+				Console.WriteLine (arg + " can't be dragged now: not shown");
+				break;
+			}
 			Input.mousePosition = to.transform.position;
 			foreach (IDragHandler h in from.GetComponentsInChildren<IDragHandler> ())
 				h.OnDrag (new PointerEventData ());
@@ -138,6 +142,8 @@ public static class Program
 			s.Append ((i.enabled ? " image " : " image(off) ") + (i.sprite == null ? "none" : i.sprite.name) + (i.fillAmount < 1 ? string.Format (CultureInfo.InvariantCulture, " fill {0:0.00}", i.fillAmount) : "") + (i.color.a < 1 ? string.Format (CultureInfo.InvariantCulture, " alpha {0:0.00}", i.color.a) : ""));
 		foreach (Renderer r in go.GetComponents<Renderer> ())
 			s.Append ((r.enabled ? " renderer " : " renderer(off) ") + r.material.color);
+		foreach (Canvas c in go.GetComponents<Canvas> ())
+			s.Append (c.enabled ? " canvas" : " canvas(off)");
 		foreach (Button b in go.GetComponents<Button> ())
 			s.Append (b.enabled ? " button" : " button(off)");
 		s.AppendLine ();

@@ -50,7 +50,10 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic;
+		bool kinematic;
+
+		// A kinematic body has no velocity of its own: making it kinematic stops it.
+		public bool isKinematic { get { return kinematic; } set { kinematic = value; if (value) velocity = Vector3.zero; } }
 		public bool useGravity = true;
 		public float drag;
 		public float mass = 1;

@@ -266,6 +266,14 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour
 	{
+		// The engine neither draws nor sends touches to what is under a disabled canvas.
+		internal static bool Hides (GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.GetComponent<Canvas> () != null && !t.GetComponent<Canvas> ().enabled)
+					return true;
+			return false;
+		}
 	}
 }
 

@@ -7,7 +7,10 @@ namespace UnityEngine.UI
 	public class Image : Behaviour
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
+		float fill = 1;
+
+		// Kept within 0 to 1, as the engine keeps it.
+		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01 (value); } }
 		public Color color = Color.white;
 	}
 
@@ -23,10 +26,10 @@ namespace UnityEngine.UI
 		public string method;
 		public object[] arguments = new object[0];
 
-		// Does nothing on an inactive object or a disabled button.
+		// Does nothing on an inactive object, a disabled button or under a disabled canvas.
 		public bool Click ()
 		{
-			if (!enabled || !gameObject.activeInHierarchy || target == null)
+			if (!enabled || !gameObject.activeInHierarchy || Canvas.Hides (gameObject) || target == null)
 				return false;
 			Engine.Call (target, method, arguments);
 			return true;

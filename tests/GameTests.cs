@@ -57,7 +57,7 @@ public class GameTests
 	public void DraggingMovesOrSwapsAndTheHotbarButtonComesBack ()
 	{
 		InventoryController inv = Play.NewGame (true);
-		Play.Run ("drag Canvas/Hotbar/3 Canvas/Inventory/14");
+		Play.Run ("tap Canvas/InventoryBtn", "drag Canvas/Hotbar/3 Canvas/Inventory/14");
 		Assert.Equal (13, inv.Items [19].itemId);
 		Assert.Null (inv.Items [3].itemName);
 		Assert.True (Play.Get<Button> ("Canvas/Hotbar/3").enabled);
@@ -169,7 +169,9 @@ public class GameTests
 		Play.Craft ("Tools", "Hammer");
 		Play.Equip (1);
 		int wood = Play.Count (13), metal = Play.Count (12);
-		Play.Run ("tap Canvas/HammerBtn", "tap Canvas/HammerBtn", "drag " + Play.Slot (Play.SlotOf (5)) + " Canvas/Hotbar/2", "tap Canvas/Hotbar/2", "look Foundation2/Fur", "wait 0.1");
+		Play.Run ("tap Canvas/HammerBtn", "tap Canvas/HammerBtn");
+		Play.Drag (5, "Canvas/Hotbar/2");
+		Play.Run ("tap Canvas/Hotbar/2", "look Foundation2/Fur", "wait 0.1");
 		Assert.Equal (Color.green, Play.Get<Renderer> ("Chest(Clone)").material.color);
 		Play.Run ("press Attack", "release Attack", "wait 0.1");
 		Assert.Equal (-1, Play.SlotOf (5));

@@ -74,10 +74,17 @@ public static class Play
 		return n < 5 ? "Canvas/Hotbar/" + n : "Canvas/Inventory/" + (n - 5);
 	}
 
+	// Drags the item's slot onto a target, with the inventory open so that its grid takes touches.
+	public static void Drag (int id, string to)
+	{
+		Run ("tap Canvas/InventoryBtn", "drag " + Slot (SlotOf (id)) + " " + to, "tap Canvas/InventoryBtn");
+	}
+
 	// Places a crafted chest or station from its slot onto a snap point.
 	public static void Place (int id, string snap)
 	{
-		Run ("drag " + Slot (SlotOf (id)) + " Canvas/Hotbar/1", "tap Canvas/Hotbar/1", "look " + snap, "wait 0.1", "press Attack", "release Attack", "wait 0.1");
+		Drag (id, "Canvas/Hotbar/1");
+		Run ("tap Canvas/Hotbar/1", "look " + snap, "wait 0.1", "press Attack", "release Attack", "wait 0.1");
 	}
 
 	// A copy of one of the GameController's debris prefabs (0 wood, 1 barrel, 4 bonus barrel) there,
@@ -92,8 +99,10 @@ public static class Play
 	// Moves the item into hotbar slot 1 and equips it.
 	public static void Equip (int id)
 	{
-		if (SlotOf (id) != 1)
-			Run ("drag " + Slot (SlotOf (id)) + " Canvas/Hotbar/1", "wait 1");
+		if (SlotOf (id) != 1) {
+			Drag (id, "Canvas/Hotbar/1");
+			Run ("wait 1");
+		}
 		Run ("tap Canvas/Hotbar/1", "wait 1");
 	}
 

@@ -46,6 +46,8 @@ public class SurvivalTests
 		Play.Run ("tap Canvas/MenuBtn");
 		Assert.False (Play.Get<Canvas> ("Canvas").enabled);
 		Assert.True (Play.Find ("EndCanvas/Pause").activeSelf);
+		Assert.Contains ("can't be tapped now", Play.Run ("tap Canvas/InventoryBtn"));
+		Assert.False (Play.Get<CanvasController> ("Canvas").open);
 		Play.Run ("tap EndCanvas/Pause/No");
 		Assert.True (Play.Get<Canvas> ("Canvas").enabled);
 		Assert.False (Play.Find ("EndCanvas/Pause").activeSelf);

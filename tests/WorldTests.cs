@@ -15,11 +15,15 @@ public class WorldTests
 		Play.Run ("release Attack", "wait 1");
 		Assert.True (hook.onwater);
 		Assert.NotNull (Play.Find ("Splash(Clone)"));
-		Play.Debris (0, hook.transform.position);
+		Vector3 landed = hook.transform.position;
+		Play.Debris (0, landed);
 		Play.Run ("wait 0.1", "press Attack", "wait 6", "release Attack", "wait 0.1");
 		Assert.Equal (1, Play.Count (13));
 		Assert.Equal (Play.Player.rightHand, hook.transform.parent);
 		Assert.False (hook.onwater);
+		Play.Run ("wait 1", "press Attack", "wait 0.6", "release Attack", "wait 1");
+		Assert.True (hook.onwater);
+		Assert.InRange (hook.transform.position.z, landed.z - 0.05f, landed.z + 0.05f);
 	}
 
 	[Fact]
@@ -122,7 +126,7 @@ public class WorldTests
 		Assert.Equal ("Put here raw food.", Play.Get<Text> ("Canvas/Station/Info").text);
 		Play.Run ("drag Canvas/Hotbar/3 Canvas/Station/Slot");
 		Assert.Equal (28, Play.Count (13));
-		Play.Run ("drag " + Play.Slot (Play.SlotOf (22)) + " Canvas/Station/Slot");
+		Play.Drag (22, "Canvas/Station/Slot");
 		Assert.Equal (2, Play.Count (22));
 		Play.Run ("wait 18");
 		Assert.Equal ("Fish", Play.Get<Image> ("Canvas/Station/Slot/Icon").sprite.name);
@@ -139,7 +143,9 @@ public class WorldTests
 		Play.Craft ("Build", "Water Purifier");
 		Play.Place (7, "Foundation2/Fur");
 		inv.AddItem (28, 1);
-		Play.Run ("move 1.5 1.1 0", "wait 0.1", "drag " + Play.Slot (Play.SlotOf (28)) + " Canvas/Station/Slot", "wait 19", "tap Canvas/Station/Slot");
+		Play.Run ("move 1.5 1.1 0", "wait 0.1");
+		Play.Drag (28, "Canvas/Station/Slot");
+		Play.Run ("wait 19", "tap Canvas/Station/Slot");
 		Assert.Equal (1, Play.Count (29));
 		Assert.Equal (-1, Play.SlotOf (28));
 	}
@@ -151,9 +157,12 @@ public class WorldTests
 		Play.Craft ("Build", "Cropplot");
 		Play.Place (8, "Foundation2/Fur");
 		inv.AddItem (26, 1);
-		Play.Run ("move 1.5 1.1 0", "wait 0.1", "drag " + Play.Slot (Play.SlotOf (26)) + " Canvas/Station/Slot", "wait 5", "tap Canvas/Station/Slot");
+		Play.Run ("move 1.5 1.1 0", "wait 0.1");
+		Play.Drag (26, "Canvas/Station/Slot");
+		Play.Run ("wait 5", "tap Canvas/Station/Slot");
 		Assert.Equal (1, Play.Count (26));
-		Play.Run ("drag " + Play.Slot (Play.SlotOf (26)) + " Canvas/Station/Slot", "wait 18", "tap Canvas/Station/Slot");
+		Play.Drag (26, "Canvas/Station/Slot");
+		Play.Run ("wait 18", "tap Canvas/Station/Slot");
 		Assert.Equal (2, Play.Count (26));
 	}
 
@@ -166,7 +175,9 @@ public class WorldTests
 		Play.Place (9, "Foundation2/Fur");
 		Play.Equip (2);
 		inv.AddItem (30, 1);
-		Play.Run ("move 1.5 1.1 -1", "wait 0.1", "drag " + Play.Slot (Play.SlotOf (30)) + " Canvas/Station/Slot", "wait 35");
+		Play.Run ("move 1.5 1.1 -1", "wait 0.1");
+		Play.Drag (30, "Canvas/Station/Slot");
+		Play.Run ("wait 35");
 		int wood = Play.Count (13);
 		Play.Run ("look Palm", "wait 0.1");
 		Assert.Equal ("Cut palm", Play.Get<Text> ("Canvas/Info").text);
