@@ -61,11 +61,10 @@ public class ChestSlotController : MonoBehaviour, IDropHandler
 								UpdateSlot (inv.dragItem);
 						}
 						// Source slots 0 to 4 are the hotbar; their buttons are switched back on
-						// after the drop.
+						// after the drop, and an item put into the chest leaves the hand.
 						if (inv.slot_FromID < 5) {
 								inv.Slots [inv.slot_FromID].GetComponent<Button> ().enabled = true;
-								if (slotNumber > 4) //then its not mainhand slot, DROP HANDS
-										inv.DropHands (inv.dragItem.itemId);
+								inv.DropHands (inv.dragItem.itemId);
 						}
 						//activate button that tooked items
 				}

@@ -54,6 +54,9 @@ public class CraftController : MonoBehaviour
 				woodEx = false;
 				metallEx = false;
 				ropeEx = false;
+				woodIds.Clear ();
+				ropeIds.Clear ();
+				metallIds.Clear ();
 				woodNeed = database.items [id].wood;
 				ropeNeed = database.items [id].rope;
 				metallNeed = database.items [id].metall;
@@ -171,8 +174,8 @@ public class CraftController : MonoBehaviour
 						inventory.AddItem (id, database.items [id].itemValue);
 				}
 		
-				// Lists and flags are cleared every time so a failed attempt leaves nothing for
-				// the next one.
+				// Lists and flags are cleared after a craft; Making clears the lists too, since a
+				// failed attempt never reaches here.
 				woodIds.Clear ();
 				metallIds.Clear ();
 				ropeIds.Clear ();

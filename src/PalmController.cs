@@ -18,8 +18,7 @@ public class PalmController : MonoBehaviour
 
     public void OnGetDmg(float dmg)
     {
-        // Health is never clamped, so it can go below zero; every hit after that still passes the
-        // zero check below and repeats the final reward.
+        // The hit that fells the palm gives the seed and restores health for the next palm.
         currHp -= dmg;
         inventory.AddItem(13, 1);
         // Integer Range excludes 4, so only a roll of 3 passes: one chance in four per hit.
@@ -30,6 +29,7 @@ public class PalmController : MonoBehaviour
         if(currHp <= 0)
         {
             inventory.AddItem(30, 1);
+            currHp = 100;
             GetComponentInParent<StationController>().OnGetItem();
         }
     }

@@ -227,8 +227,10 @@ public class PlayerController : MonoBehaviour {
 					// database item 28.
 					for (int i=0; i<5; i++) {
 						if(inventory.Items[i].itemId == 21){
-							DropItemFromHand(21);
-							inventory.Items [i] = GameObject.FindGameObjectWithTag ("GameController").GetComponent<ItemDatabase>().items[28];
+							// The first tincan found lowers the hand; the others only fill.
+							if (!selectRightItemProcess)
+								DropItemFromHand(21);
+							inventory.Items [i] = GameObject.FindGameObjectWithTag ("GameController").GetComponent<ItemDatabase>().GetItem(28);
 							inventory.Slots[i].UpdateSlot(inventory);
 						}
 					}
@@ -639,8 +641,8 @@ public class PlayerController : MonoBehaviour {
 
 	/// <summary>
 	/// Spawns a preview. Each physics step snaps it to a collider with the matching tag (green,
-	/// placeable) or leaves it red at the hit point. A miss, or a Player hit in the last branch,
-	/// keeps the previous state.
+	/// placeable) or leaves it red at the hit point. A miss hides the rotate button and otherwise
+	/// keeps the previous state, as a Player hit in the last branch does.
 	/// </summary>
 	IEnumerator Build(int buildId){
 		buildPlace.SetActive (true);
@@ -700,6 +702,8 @@ public class PlayerController : MonoBehaviour {
 						rotateButton.SetActive(false);
 						canBuild = false;
 					}
+				} else {
+					rotateButton.SetActive (false);
 				}
 			}
 			yield return new WaitForFixedUpdate();

@@ -84,7 +84,7 @@ public class SharkController : MonoBehaviour
                     StopCoroutine("Locator");
                     StopCoroutine("FixRangeCircuit");
                     Instantiate(slpashPrefab, transform.position + Vector3.up * 2f, slpashPrefab.transform.rotation);
-                    StartCoroutine(SharkAttack());
+                    StartCoroutine("SharkAttack");
                     anim.SetBool("Attack", true);
                     attack = true;
                 }
@@ -127,9 +127,11 @@ public class SharkController : MonoBehaviour
 
     IEnumerator Ender()
     {
+        // The retreat ends the bites at once, even one still waiting.
+        StopCoroutine("SharkAttack");
         anim.SetBool("Attack", false);
-        // desiredPos is a world position built from a direction, not relative to the shark.
-        Vector3 desiredPos = transform.forward * 6f + Vector3.down * 15;
+        // desiredPos lies 6 ahead of the shark and 15 below it.
+        Vector3 desiredPos = transform.position + transform.forward * 6f + Vector3.down * 15;
         // Dives until below y -10, then tilts the body before hiding and sleeping.
         while (transform.position.y > -10)
         {
@@ -163,7 +165,7 @@ public class SharkController : MonoBehaviour
                 targetBase.GetDamage(dmg);
                 // Each bite schedules the next instead of looping, so the attack continues until
                 // the target breaks or Ender runs.
-                StartCoroutine(SharkAttack());
+                StartCoroutine("SharkAttack");
                 break;
             }
             else
@@ -226,6 +228,11 @@ public class SharkController : MonoBehaviour
 
     public void OnGetDamage(float dmg)
     {
+        // A killed shark takes no more hits until Reset heals it.
+        if (currHp <= 0)
+        {
+            return;
+        }
         currHp -= dmg;
         if (currHp <= 0)
         {

@@ -92,8 +92,7 @@ public class SlotController : MonoBehaviour, IDragHandler, IDropHandler {
 			} else if (item.itemType == Item.ItemType.Build) {
 				inv.Build (slotNumber);
 			} else if (item.itemId == 29) {
-				// This assigns the shared list entry itself, not a copy.
-				inv.Items[slotNumber] = GameObject.FindGameObjectWithTag ("GameController").GetComponent<ItemDatabase>().items[21];
+				inv.Items[slotNumber] = GameObject.FindGameObjectWithTag ("GameController").GetComponent<ItemDatabase>().GetItem(21);
 				inv.Restore(item.itemId);
 				UpdateSlot(inv);
 			} else if (item.itemType == Item.ItemType.Food || item.itemType == Item.ItemType.Drink ) {

@@ -120,8 +120,7 @@ public class StationController : MonoBehaviour {
 				dishes [1].transform.GetChild (1).gameObject.SetActive (false);
 			}
 			GetComponent<AudioSource> ().Stop ();
-			// StopCoroutine by name does not stop a coroutine started with an IEnumerator, as
-			// Cooking is started in OnDropItem.
+			// Cooking and Growth are started by name in OnDropItem, so these calls stop them.
 			StopCoroutine ("Cooking");
 		}
 		
@@ -160,7 +159,7 @@ public class StationController : MonoBehaviour {
 				item = _item;
 				dishes [0].transform.GetChild (0).gameObject.SetActive (true);
 				effect.Play ();
-				StartCoroutine (Cooking (_item.itemId));
+				StartCoroutine ("Cooking", _item.itemId);
 			}
 
 			if (_item.itemId == 26) {
@@ -168,7 +167,7 @@ public class StationController : MonoBehaviour {
 				item = _item;
 				dishes [2].transform.GetChild (0).gameObject.SetActive (true);
 				effect.Play ();
-				StartCoroutine (Cooking (_item.itemId));
+				StartCoroutine ("Cooking", _item.itemId);
 			}
 
 			if (_item.itemId == 24) {				
@@ -176,7 +175,7 @@ public class StationController : MonoBehaviour {
 				item = _item;
 				dishes [1].transform.GetChild (0).gameObject.SetActive (true);
 				effect.Play ();
-				StartCoroutine (Cooking (_item.itemId));
+				StartCoroutine ("Cooking", _item.itemId);
 			}
 		} else {
 			// Every non-cooking station saves 1 on drop; Start only checks that the value is above
@@ -189,7 +188,7 @@ public class StationController : MonoBehaviour {
 			dishes [0].SetActive (true);
 			item = _item;
 			effect.Play();
-			StartCoroutine(Cooking(_item.itemId));
+			StartCoroutine("Cooking", _item.itemId);
 		}
 
 		if(cropplot==true || treeCropplot==true)
@@ -198,7 +197,7 @@ public class StationController : MonoBehaviour {
 			if (cropplot == true) {
 				item = _item;
 			}
-			StartCoroutine(Growth());
+			StartCoroutine("Growth");
 		}
 
 	}

@@ -74,11 +74,12 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					}
 
 					
-					// An item already in the slot is returned to the inventory before it is
-					// replaced.
+					// An item already in the slot is returned to the inventory, and the station
+					// cleared, before it is replaced.
 					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
+						currStation.OnGetItem();
 					}
 
 					item = inv.dragItem;
@@ -102,6 +103,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
+						currStation.OnGetItem();
 					}
 					
 					item = inv.dragItem;
@@ -125,6 +127,7 @@ public class StationSlot : MonoBehaviour, IDropHandler {
 					if(item.itemType != Item.ItemType.None)
 					{
 						inv.AddItem(item.itemId,1);
+						currStation.OnGetItem();
 					}
 					
 					item = inv.dragItem;

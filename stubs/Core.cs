@@ -255,9 +255,16 @@ namespace UnityEngine
 			return Engine.StartCoroutine (this, routine);
 		}
 
-		// Only coroutines started by name stop here; the scripts start none by name.
+		public Coroutine StartCoroutine (string methodName, object value = null)
+		{
+			object routine = value == null ? Engine.Call (this, methodName) : Engine.Call (this, methodName, value);
+			return Engine.StartCoroutine (this, (IEnumerator)routine, methodName);
+		}
+
+		// Only coroutines started by name stop here, as in the engine.
 		public void StopCoroutine (string methodName)
 		{
+			Engine.StopCoroutine (this, methodName);
 		}
 
 		public static void print (object message)

@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string name;
 		internal object wait;
 		internal int readyFrame, readyStep;
 		internal float readyTime;
@@ -176,11 +177,16 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine)
+		public static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine, string name = null)
 		{
-			Coroutine co = new Coroutine { owner = owner, routine = routine };
+			Coroutine co = new Coroutine { owner = owner, routine = routine, name = name };
 			Advance (co);
 			return co;
+		}
+
+		internal static void StopCoroutine (MonoBehaviour owner, string name)
+		{
+			coroutines.RemoveAll (co => co.owner == owner && co.name == name);
 		}
 
 		static void Advance (Coroutine co)

@@ -124,10 +124,12 @@ public class GameTests
 		inv.AddItem (14, 1);
 		Play.Craft ("Tools", "Hammer");
 		Assert.Equal (-1, Play.SlotOf (1));
+		Play.Run ("drag Canvas/Hotbar/1 Canvas/Hotbar/0");
 		inv.AddItem (14, 1);
 		Play.Craft ("Tools", "Hammer");
 		Assert.Equal (new[] { 8, 0 }, new[] { Play.Count (13), Play.Count (14) });
 		Assert.NotEqual (-1, Play.SlotOf (1));
+		Assert.Equal (1, Play.SlotOf (0));
 	}
 
 	[Fact]
@@ -159,6 +161,8 @@ public class GameTests
 		Assert.Null (Play.Find ("Pillart(Clone)"));
 		Play.Run ("tap Canvas/HammerWindow/Pillart", "press Attack", "release Attack", "look Foundation2/Pillart", "wait 0.1", "tap Canvas/Rotate", "wait 0.1");
 		Assert.Equal (90, Play.Find ("Pillart(Clone)").transform.eulerAngles.y, 2);
+		Play.Run ("move 0 1.1 -30", "wait 0.1");
+		Assert.False (Play.Find ("Canvas/Rotate").activeSelf);
 	}
 
 	[Fact]

@@ -98,13 +98,40 @@ public class SurvivalTests
 	}
 
 	[Fact]
+	public void ASharkThatBreaksOffStopsBitingAndDivesWhereItIs ()
+	{
+		Play.NewGame ();
+		SharkController shark = Play.Get<SharkController> ("Shark");
+		BuildingController[] raft = { Play.Get<BuildingController> ("Foundation0"), Play.Get<BuildingController> ("Foundation1"), Play.Get<BuildingController> ("Foundation2") };
+		Play.Run ("wait 180");
+		for (int i = 0; i < 200 && System.Array.TrueForAll (raft, b => b.currHp == 100); i++)
+			Play.Run ("wait 1");
+		Vector3 spot = shark.transform.position;
+		for (int i = 0; i < 1000 && shark.transform.position.y >= spot.y; i++) {
+			shark.OnGetDamage (0.01f);
+			Play.Run ("wait 0.02");
+		}
+		float[] hp = System.Array.ConvertAll (raft, b => b.currHp);
+		while (shark.transform.position.y > -10)
+			Play.Run ("wait 0.02");
+		Vector3 dive = shark.transform.position - spot;
+		Assert.InRange (new Vector3 (dive.x, 0, dive.z).magnitude / -dive.y, 0, 0.45f);
+		Play.Run ("wait 4");
+		Assert.Equal (hp, System.Array.ConvertAll (raft, b => b.currHp));
+	}
+
+	[Fact]
 	public void AKilledSharkGivesMeatDivesAndComesBackWhole ()
 	{
 		Play.NewGame ();
 		SharkController shark = Play.Get<SharkController> ("Shark");
 		Play.Run ("wait 10");
 		shark.OnGetDamage (200);
-		Assert.InRange (Play.Count (24), 3, 6);
+		int meat = Play.Count (24);
+		Assert.InRange (meat, 3, 6);
+		Play.Run ("wait 0.5");
+		shark.OnGetDamage (10);
+		Assert.Equal (meat, Play.Count (24));
 		float deepest = 0;
 		for (int i = 0; i < 1500 && shark.skin.enabled; i++) {
 			Play.Run ("wait 0.02");

@@ -102,6 +102,8 @@ public class WorldTests
 		Play.Place (5, "Foundation2/Fur");
 		Play.Run ("move 1.5 1.1 0", "wait 0.1", "tap Canvas/ChestBtn");
 		Assert.True (Play.Find ("Canvas/Chest").activeSelf);
+		Play.Run ("tap Canvas/Hotbar/0", "wait 1", "drag Canvas/Hotbar/0 Canvas/Chest/4", "wait 1");
+		Assert.Equal (-1, Play.Player.currItemRight);
 		Play.Run ("drag Canvas/Hotbar/2 Canvas/Chest/0", "drag Canvas/Hotbar/3 Canvas/Chest/1", "tap Canvas/Chest/1");
 		Assert.Equal (20, Play.Count (12));
 		Assert.Equal (22, Play.Count (13));
@@ -134,6 +136,16 @@ public class WorldTests
 		Assert.Equal ("Cooked fish", Play.Get<Image> ("Canvas/Station/Slot/Icon").sprite.name);
 		Play.Run ("tap Canvas/Station/Slot");
 		Assert.Equal (1, Play.Count (23));
+		inv.AddItem (26, 1);
+		Play.Drag (22, "Canvas/Station/Slot");
+		Play.Run ("wait 10", "tap Canvas/Station/Slot");
+		Play.Drag (26, "Canvas/Station/Slot");
+		Play.Run ("wait 10");
+		Assert.Equal ("Potato", Play.Get<Image> ("Canvas/Station/Slot/Icon").sprite.name);
+		Play.Drag (22, "Canvas/Station/Slot");
+		Play.Run ("wait 10");
+		Assert.Equal ("Fish", Play.Get<Image> ("Canvas/Station/Slot/Icon").sprite.name);
+		Assert.False (Play.Find ("Cooking Station(Clone)/Potato dish/Raw").activeSelf);
 	}
 
 	[Fact]
@@ -162,6 +174,9 @@ public class WorldTests
 		Play.Run ("wait 5", "tap Canvas/Station/Slot");
 		Assert.Equal (1, Play.Count (26));
 		Play.Drag (26, "Canvas/Station/Slot");
+		Play.Run ("wait 10", "tap Canvas/Station/Slot");
+		Assert.Equal (1, Play.Count (26));
+		Play.Drag (26, "Canvas/Station/Slot");
 		Play.Run ("wait 18", "tap Canvas/Station/Slot");
 		Assert.Equal (2, Play.Count (26));
 	}
@@ -186,6 +201,10 @@ public class WorldTests
 		Assert.Equal (wood + 7, Play.Count (13));
 		Assert.Equal (1, Play.Count (30));
 		Assert.False (Play.Find ("Palm").activeSelf);
+		Play.Drag (30, "Canvas/Station/Slot");
+		Play.Run ("wait 35", "look Palm", "press Attack", "release Attack", "wait 1");
+		Assert.Equal (0, Play.Count (30));
+		Assert.True (Play.Find ("Palm").activeSelf);
 	}
 
 	[Fact]
@@ -204,13 +223,16 @@ public class WorldTests
 	[Fact]
 	public void TheTincanIsFilledAtTheSea ()
 	{
-		Play.NewGame (true);
+		InventoryController inv = Play.NewGame (true);
 		Play.Craft ("Tools", "Tincan");
 		Play.Equip (21);
+		Play.Craft ("Tools", "Tincan");
+		Play.Run ("tap Canvas/InventoryBtn", "drag " + Play.Slot (inv.Items.FindLastIndex (i => i.itemId == 21)) + " Canvas/Hotbar/2", "tap Canvas/InventoryBtn");
 		Play.Run ("look Foundation1/NetNorth", "wait 0.1");
 		Assert.Equal ("Get water", Play.Get<Text> ("Canvas/Info").text);
-		Play.Run ("press Attack", "release Attack", "wait 1");
-		Assert.Equal (28, Play.Get<InventoryController> ("Canvas/Inventory").Items [1].itemId);
+		Assert.DoesNotContain ("Error", Play.Run ("press Attack", "release Attack", "wait 1"));
+		Assert.Equal (new[] { 28, 28 }, new[] { inv.Items [1].itemId, inv.Items [2].itemId });
+		Assert.Equal (-1, Play.Player.currItemRight);
 	}
 
 	[Fact]
