@@ -6,17 +6,17 @@ using UnityEngine;
 /// </summary>
 public class BuildingController : MonoBehaviour
 {
-		private GameController gtroller;
+		private GameController gameController;
 		public string name;
 		public float currHp = 100f; //curr hp
-		private Collider[] _cs;
+		private Collider[] colliders;
 		public int id;
 
 		private bool needTrigger;
 
 		private void Start ()
 		{
-				gtroller = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
+				gameController = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
 		// Nets, chests and stations keep their trigger colliders after building because they are
 		// used by touch.
 		if (GetComponent<NetController> () || GetComponent<ChestController> () || GetComponent<StationController> ())
@@ -42,31 +42,31 @@ public class BuildingController : MonoBehaviour
 
 		public void DisableAfterBuild ()
 		{
-				for (int i = 0; i < _cs.Length; i++) {
-						if (_cs [i].isTrigger && !needTrigger)
-								_cs [i].enabled = false;
+				for (int i = 0; i < colliders.Length; i++) {
+						if (colliders [i].isTrigger && !needTrigger)
+								colliders [i].enabled = false;
 				}
 		}
 
 		public void EnableCollidersWithTag (string tag)
 		{
-				for (int i = 0; i < _cs.Length; i++) {
-						if (_cs [i].isTrigger && _cs [i].CompareTag (tag))
-								_cs [i].enabled = true;
+				for (int i = 0; i < colliders.Length; i++) {
+						if (colliders [i].isTrigger && colliders [i].CompareTag (tag))
+								colliders [i].enabled = true;
 				}
 		}
 
 		public void OnBuild ()
 		{
 				//get all colliders
-				_cs = GetComponentsInChildren<Collider> ();
-				if (_cs.Length > 0) {
+				colliders = GetComponentsInChildren<Collider> ();
+				if (colliders.Length > 0) {
 						//enable them
-						for (int i = 0; i < _cs.Length; i++) {
+						for (int i = 0; i < colliders.Length; i++) {
                                 // Solid colliders are always enabled; triggers only on the kinds
                                 // that need them, matching needTrigger set in Start.
-                                if (!_cs[i].isTrigger || GetComponent<NetController>() || GetComponent<ChestController>() || GetComponent<StationController>())
-										_cs [i].enabled = true;
+                                if (!colliders[i].isTrigger || GetComponent<NetController>() || GetComponent<ChestController>() || GetComponent<StationController>())
+										colliders [i].enabled = true;
 						}
 				}
 		}
@@ -75,7 +75,7 @@ public class BuildingController : MonoBehaviour
 		{ //removing all from data
 				// Clear runs before Destroy so the saved chest slots are deleted and the building
 				// leaves the controller's list.
-				gtroller.RemoveBuilding (this);
+				gameController.RemoveBuilding (this);
 				if (GetComponent<ChestController> ())
 						GetComponent<ChestController> ().Clear ();
 		}

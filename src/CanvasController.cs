@@ -7,7 +7,7 @@ using UnityEngine.Advertisements;
 
 public class CanvasController : MonoBehaviour {
 
-	private ItemLayerController iltroller;
+	private ItemLayerController itemLayer;
 	private InventoryController inventory;
 
 	public ItemLayerController hammerL;
@@ -36,7 +36,7 @@ public class CanvasController : MonoBehaviour {
 
 	private void Start () {
 		inventory = GetComponentInChildren<InventoryController> ();
-		iltroller = GetComponent<ItemLayerController> ();
+		itemLayer = GetComponent<ItemLayerController> ();
 		StartCoroutine (VideoDelay ());
 
 	}
@@ -176,7 +176,7 @@ public class CanvasController : MonoBehaviour {
 	}
 	public void ChangeItem (int id) {
 		if (currId != id) {
-			iltroller.UpdateWindow (database.items [id]);
+			itemLayer.UpdateWindow (database.items [id]);
 			currId = id;
 			layerWithItem.SetActive (true);
 		} else {
@@ -187,12 +187,12 @@ public class CanvasController : MonoBehaviour {
 	public void CraftBtn () {
 		// Item 14 takes its own crafting path; every other item id goes to MakingButt. currId must
 		// still hold the shown item, because the window is refreshed from it.
-		if (iltroller.showItem.itemId == 14) {
+		if (itemLayer.showItem.itemId == 14) {
 			ctroller.MakingRope ();
-			iltroller.UpdateWindow (database.items [currId]);
+			itemLayer.UpdateWindow (database.items [currId]);
 		} else {
-			ctroller.MakingButt (iltroller.showItem.itemId);
-			iltroller.UpdateWindow (database.items [currId]);
+			ctroller.MakingButt (itemLayer.showItem.itemId);
+			itemLayer.UpdateWindow (database.items [currId]);
 		}
 	}
 	//die

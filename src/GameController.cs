@@ -127,7 +127,7 @@ public class GameController : MonoBehaviour {
 			}
 		}
 	}
-	public void DisableCollidres () {
+	public void DisableColliders () {
 		for (int i = 0; i < buildings.Count; i++) {
 			if (buildings [i] != null) {
 				buildings [i].DisableAfterBuild ();	

@@ -6,7 +6,7 @@ public class HookController : MonoBehaviour {
 
 	private InventoryController inventory;
 	private ParticleSystem splashes;
-	private PlayerController ptroller;
+	private PlayerController player;
 	private LineRenderer _lr;
 	private Rigidbody _rb;
 	private Collider _col;
@@ -26,7 +26,7 @@ public class HookController : MonoBehaviour {
 		startRotation = transform.localEulerAngles;
 		startTrans = transform.parent;
 		splashes = transform.GetChild(1).GetComponent<ParticleSystem> ();
-		ptroller = GetComponentInParent<PlayerController> ();
+		player = GetComponentInParent<PlayerController> ();
 		_rb = GetComponent<Rigidbody> ();
 		_col = GetComponent<Collider> ();
 		_lr = GetComponent<LineRenderer> ();
@@ -37,7 +37,7 @@ public class HookController : MonoBehaviour {
 	void Update () {
 		if (droped) {
 			_lr.SetPosition (0, transform.position);
-			_lr.SetPosition (1, ptroller.transform.position + ptroller.transform.right * 0.3f + Vector3.up * 0.4f);
+			_lr.SetPosition (1, player.transform.position + player.transform.right * 0.3f + Vector3.up * 0.4f);
 			if (onwater) {
 				if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown ("Attack")) {
 					translate = true;
@@ -53,8 +53,8 @@ public class HookController : MonoBehaviour {
 		// Reels the hook toward the player at 6.5 units per second along x and z while keeping its
 		// height. Within 2 units it goes back to the hand and hands over its catch.
 		if (translate) {
-			transform.position = Vector3.MoveTowards(transform.position, new Vector3(ptroller.transform.position.x, transform.position.y, ptroller.transform.position.z), Time.deltaTime * 6.5f);
-			if (Vector3.Distance (transform.position, ptroller.transform.position) < 2f) {
+			transform.position = Vector3.MoveTowards(transform.position, new Vector3(player.transform.position.x, transform.position.y, player.transform.position.z), Time.deltaTime * 6.5f);
+			if (Vector3.Distance (transform.position, player.transform.position) < 2f) {
 				canPickup = true;
 				splashes.gameObject.SetActive (false);
 				translate = false;
@@ -84,7 +84,7 @@ public class HookController : MonoBehaviour {
 	}
 	public void Drop (float force) {
 		_rb.isKinematic = false;
-		_rb.AddForce (ptroller.transform.forward * force * 20 + Vector3.up, ForceMode.Impulse);
+		_rb.AddForce (player.transform.forward * force * 20 + Vector3.up, ForceMode.Impulse);
 		_col.isTrigger = false;
 		transform.SetParent (null);
 		droped = true;
@@ -145,7 +145,7 @@ public class HookController : MonoBehaviour {
 				_col.isTrigger = true; 
 				droped = false;
 				_lr.enabled = false;
-				ptroller.ReturnHandWithHook ();
+				player.ReturnHandWithHook ();
 			}
 		}
 	}

@@ -75,9 +75,9 @@ public class ItemLayerController : MonoBehaviour {
 	/// <summary>
 	/// Updates the window.
 	/// </summary>
-	/// <param name="_i">I.</param>
-	public void UpdateWindow(Item _i) {
-		showItem = _i;
+	/// <param name="item">Item.</param>
+	public void UpdateWindow(Item item) {
+		showItem = item;
 		icon.sprite = showItem.itemIcon;
 		itemName.text = showItem.itemName;
 		if (!hammer) {
@@ -90,36 +90,36 @@ public class ItemLayerController : MonoBehaviour {
 		
 		// Each required resource takes the next free row. For example, Axe (wood 4, rope 5, metal
 		// 1) fills rows 0, 1 and 2.
-		if (_i.wood > 0) {
+		if (item.wood > 0) {
 			resIcon[ress].enabled = true;
 			resIcon[ress].sprite = resEx[0];
-			resCount[ress].text = itroller.woodCount + "/" + _i.wood;
-			if (itroller.woodCount >= _i.wood) {
+			resCount[ress].text = itroller.woodCount + "/" + item.wood;
+			if (itroller.woodCount >= item.wood) {
 				canBuild[ress] = true;		
 			}
 			ress++;
 		}
-		if (_i.rope > 0) {
+		if (item.rope > 0) {
 			resIcon[ress].enabled = true;
 			resIcon[ress].sprite = resEx[1];
-			resCount[ress].text = itroller.ropeCount + "/" + _i.rope;
-			if (itroller.ropeCount >= _i.rope) {
+			resCount[ress].text = itroller.ropeCount + "/" + item.rope;
+			if (itroller.ropeCount >= item.rope) {
 				canBuild[ress] = true;		
 			}
 			ress++;
 		}
-		if (_i.metall > 0) {
+		if (item.metall > 0) {
 			resIcon[ress].enabled = true;
 			resIcon[ress].sprite = resEx[2];
-			resCount[ress].text = itroller.metallCount + "/" + _i.metall;
-			if (itroller.metallCount >= _i.metall) {
+			resCount[ress].text = itroller.metallCount + "/" + item.metall;
+			if (itroller.metallCount >= item.metall) {
 				canBuild[ress] = true;		
 			}
 			ress++;
 		}
 		// Rope (14) has no cost in the database. Its 2 grass, and the 1 grass for walls and
 		// windows (19, 20), exist only here and in UpdateRef, so the two must change together.
-		if (_i.itemId == 14) {
+		if (item.itemId == 14) {
 			resIcon[ress].enabled = true;
 			resIcon[ress].sprite = resEx[3];
 			resCount[ress].text = itroller.grassCount + "/" + 2;
@@ -128,7 +128,7 @@ public class ItemLayerController : MonoBehaviour {
 			}
 			ress++;
 		}
-		if (_i.itemId == 19 || _i.itemId == 20) {
+		if (item.itemId == 19 || item.itemId == 20) {
 			resIcon[ress].enabled = true;
 			resIcon[ress].sprite = resEx[3];
 			resCount[ress].text = itroller.grassCount + "/" + 1;

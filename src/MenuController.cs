@@ -34,7 +34,7 @@ public class MenuController : MonoBehaviour {
 	/// <summary>
 	/// Which question is open: 0 new game, 1 quit, 2 rating.
 	/// </summary>
-	int idQ;
+	int questionId;
 	// Use this for initialization
 	void Start () {
 		anim = GetComponent<Animator> ();
@@ -55,7 +55,7 @@ public class MenuController : MonoBehaviour {
 	/// <param name="text">Text.</param>
 	/// <param name="id">Identifier.</param>
 	public void QuestionPopup(string text, int id) {
-		idQ = id;
+		questionId = id;
 		questLayer.SetActive (true);
 		menuLayer.SetActive (false);
 		questText.text = text;
@@ -72,13 +72,13 @@ public class MenuController : MonoBehaviour {
 	/// </summary>
 	public void QuestYes() {
 		// DeleteAll also clears FL and FU, so the rating question can appear again later.
-		if (idQ == 0) {
+		if (questionId == 0) {
 			StartCoroutine (Loader(true));
 		}
-		if (idQ == 1) {
+		if (questionId == 1) {
 			Application.Quit();
 		}
-		if (idQ == 2) {
+		if (questionId == 2) {
 			Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.raftsurvival");
 			// After opening the rating page the menu returns, as if No was pressed.
 			QuestNo();

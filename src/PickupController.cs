@@ -29,38 +29,38 @@ public class PickupController : MonoBehaviour {
 	/// The speed.
 	/// </summary>
 	public float speed;
-	Vector3 myForrward;
+	Vector3 direction;
 	InventoryController inventory;
 	ItemDatabase database;
 	Transform body;
-	CanvasController ctroller;
+	CanvasController canvas;
 	
 	// Use this for initialization
 	void Start () {
 		inventory = GameObject.FindGameObjectWithTag ("Inventory").GetComponent<InventoryController>();
 		database = GameObject.FindGameObjectWithTag ("GameController").GetComponent<ItemDatabase> ();
-		ctroller = inventory.GetComponentInParent<CanvasController> ();
+		canvas = inventory.GetComponentInParent<CanvasController> ();
 		speed = Random.Range (0.3f, 0.7f);
 		// Loot ids 0, 2 and 3 give wood, grass or metal and drift forward. Ids 1 and 4 set no item
 		// and move along Vector3.up.
 		if (lootItemId == 0) {
 			item = database.items[13];
-			myForrward = Vector3.forward;
+			direction = Vector3.forward;
 		}
 		if (lootItemId == 1) {
-			myForrward = Vector3.up;
+			direction = Vector3.up;
 		}
 		if (lootItemId == 2) {
 			item = database.items[11];
-			myForrward = Vector3.forward;
+			direction = Vector3.forward;
 		}
 		if (lootItemId == 3) {
 			item = database.items[12];
-			myForrward = Vector3.forward;
+			direction = Vector3.forward;
 		}
 		if (lootItemId == 4) {
 			bonus = true;
-			myForrward = Vector3.up;
+			direction = Vector3.up;
 		}
 		
 		body = transform.GetChild (0);
@@ -70,7 +70,7 @@ public class PickupController : MonoBehaviour {
 	}
 	
 	void Update () {
-		transform.Translate (myForrward * Time.deltaTime * speed);
+		transform.Translate (direction * Time.deltaTime * speed);
 		// Debris that drifts past z 50 is removed.
 		if (transform.position.z > 50) {
 			Destroy (gameObject);
@@ -83,17 +83,17 @@ public class PickupController : MonoBehaviour {
 	public void AddItem() {
 		if (!bonus) {
 			if (lootItemId == 1) {
-				// Integer Random.Range excludes its max. So rand is 2 or 3 stacks, and potatoes
+				// Integer Random.Range excludes its max. So stackCount is 2 or 3, and potatoes
 				// (26) and palm seeds (30) each come with a 1 in 4 chance, 1 or 2 at a time.
-				int rand = Random.Range (2, 4);
-				int rand2 = Random.Range (2, 6);
-				if(rand2 == 4){
+				int stackCount = Random.Range (2, 4);
+				int seedRoll = Random.Range (2, 6);
+				if(seedRoll == 4){
 					inventory.AddItem(26, Random.Range(1, 3));
 				}
-				if(rand2 == 2){
+				if(seedRoll == 2){
 					inventory.AddItem(30, Random.Range(1, 3));
 				}
-				for (int i = 0; i < rand; i ++) {
+				for (int i = 0; i < stackCount; i ++) {
 					// Each stack is grass, metal or wood (11 to 13), with 1 or 2 of each.
 					inventory.AddItem(Random.Range(11, 14), Random.Range(1, 3));
 				}
@@ -101,7 +101,7 @@ public class PickupController : MonoBehaviour {
 				inventory.AddItem (item.itemId, item.itemValue);
 			}
 		} else {
-			ctroller.OnBonusBarrel();
+			canvas.OnBonusBarrel();
 		}
 		Destroy (gameObject);
 	}

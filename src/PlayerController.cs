@@ -47,7 +47,7 @@ public class PlayerController : MonoBehaviour {
 	public bool building = false;
 	public GameObject buildPlace;
 
-	private GameController gtroller;
+	private GameController gameController;
 	public ItemLayerController hammerILtroller;
 	public InventoryController inventory;
 	public CanvasController ctoller;
@@ -55,8 +55,8 @@ public class PlayerController : MonoBehaviour {
 	private bool dropHand = false;
 	private bool push = false;
 	private RaycastHit hit;
-	private float _v;
-	private float _k;
+	private float rightHandAngle;
+	private float leftHandAngle;
 	private bool attack;
 	private bool canBuild;
 	private bool die;
@@ -72,10 +72,10 @@ public class PlayerController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		gtroller = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
+		gameController = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
 		// Both hands start at the -30 rest angle that TakeItem checks for.
-		_v = -30;
-		_k = -30;
+		rightHandAngle = -30;
+		leftHandAngle = -30;
 		StartCoroutine (Eyes ());
 		StartCoroutine (SaveStats ());
 		// Saved stats load only when "FL" is above 0. Missing keys fall back to 100.
@@ -139,14 +139,14 @@ public class PlayerController : MonoBehaviour {
 			// The button turns on when any collider within 1.7 units is a BuildingController named
 			// "Foundation". It turns off only when the last collider has no BuildingController.
 			// With no colliders the state is kept.
-			Collider[] cdrs = Physics.OverlapSphere (transform.position, 1.7f);
-			for (int i = 0; i < cdrs.Length; i++) {
-				if (cdrs [i].GetComponent<BuildingController> ()) {
-					if (cdrs [i].GetComponent<BuildingController> ().name == "Foundation") {
+			Collider[] colliders = Physics.OverlapSphere (transform.position, 1.7f);
+			for (int i = 0; i < colliders.Length; i++) {
+				if (colliders [i].GetComponent<BuildingController> ()) {
+					if (colliders [i].GetComponent<BuildingController> ().name == "Foundation") {
 						jumpButton.SetActive (true);
 						break;
 					}
-				}else if (i == cdrs.Length - 1){
+				}else if (i == colliders.Length - 1){
 					jumpButton.SetActive (false);
 				}
 			}
@@ -173,7 +173,7 @@ public class PlayerController : MonoBehaviour {
 				cancelBuildBtn.SetActive (false);
 				leftAnimator.SetBool ("Turn", false);
 				StartCoroutine (RotateLeftHand (-30, 300));
-				gtroller.DisableCollidres ();
+				gameController.DisableColliders ();
 				building = false;
 				buildingPlace.SetActive(building);
 				rotateButton.SetActive (false);
@@ -432,7 +432,7 @@ public class PlayerController : MonoBehaviour {
 			if (currItemRight > -1) {
 				// A swap needs the hand fully raised (0) and a different id. rightId must stay
 				// index-aligned with rightItems.
-				if (_v == 0 && rightId [currItemRight] != id) {
+				if (rightHandAngle == 0 && rightId [currItemRight] != id) {
 					for (int i = 0; i < rightId.Length; i++) {
 						if (rightId [i] == id) {
 							if (id == 1)
@@ -451,7 +451,7 @@ public class PlayerController : MonoBehaviour {
 			} else {
 				// An empty hand takes an item only at rest (-30) or fully lowered (-90), never
 				// mid-move.
-				if (_v == -30 || _v == -90) {
+				if (rightHandAngle == -30 || rightHandAngle == -90) {
 					for (int i = 0; i < rightId.Length; i++) {
 						if (rightId [i] == id) {
 							if (id == 1)
@@ -524,21 +524,21 @@ public class PlayerController : MonoBehaviour {
 
 	IEnumerator RotateLeftHand(float value, float speed){
 		// MoveTowards lands exactly on the target, so the equality loop ends. At 200 deg/s the
-		// lift from -30 to 0 takes 0.15 s. Several of these can run at once on _k.
-		while (_k!=value) {
+		// lift from -30 to 0 takes 0.15 s. Several of these can run at once on leftHandAngle.
+		while (leftHandAngle!=value) {
 			if (dropHand) {
 				value = -90;
-				_k = Mathf.MoveTowards (_k, value, Time.deltaTime * speed);
-				leftHand.localEulerAngles = new Vector3 (_k, 180, 0);
+				leftHandAngle = Mathf.MoveTowards (leftHandAngle, value, Time.deltaTime * speed);
+				leftHand.localEulerAngles = new Vector3 (leftHandAngle, 180, 0);
 				yield return null;
 				currItemRight = -1;
 			} else {
-				_k = Mathf.MoveTowards (_k, value, Time.deltaTime * speed);
-				leftHand.localEulerAngles = new Vector3(_k, 180, 0);
+				leftHandAngle = Mathf.MoveTowards (leftHandAngle, value, Time.deltaTime * speed);
+				leftHand.localEulerAngles = new Vector3(leftHandAngle, 180, 0);
 				yield return null;
 			}
 		}
-		if (_k == 0) {
+		if (leftHandAngle == 0) {
 			blockLeftHand = true;
 		}
 		// Only a move at speed 301 ends a left-hand selection. Reaching 0 instead marks the hand
@@ -550,23 +550,23 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	IEnumerator RotateRightHand(float value, float speed){
-		while (_v!=value) {
+		while (rightHandAngle!=value) {
 			if (dropHand) {
 				value = -90;
-				_v = Mathf.MoveTowards (_v, value, Time.deltaTime * speed);
-				rightHand.localEulerAngles = new Vector3(_v, 180, 0);
+				rightHandAngle = Mathf.MoveTowards (rightHandAngle, value, Time.deltaTime * speed);
+				rightHand.localEulerAngles = new Vector3(rightHandAngle, 180, 0);
 				yield return null;
 				currItemRight = -1;
 			} else {
-				_v = Mathf.MoveTowards (_v, value, Time.deltaTime * speed);
-				rightHand.localEulerAngles = new Vector3(_v, 180, 0);
+				rightHandAngle = Mathf.MoveTowards (rightHandAngle, value, Time.deltaTime * speed);
+				rightHand.localEulerAngles = new Vector3(rightHandAngle, 180, 0);
 				yield return null;
 			}
 		}
 		// Speed 301 marks a move that ends a selection. SelectItem lowers at 300, so the flag
 		// stays set through the swap and clears only when the new item rises at 301 or the hand
 		// reaches 0.
-		if (_v == 0 || speed == 301) {
+		if (rightHandAngle == 0 || speed == 301) {
 			dropHand = false;
 			selectRightItemProcess = false;
 		}
@@ -594,13 +594,13 @@ public class PlayerController : MonoBehaviour {
 					// 4 and 5 use "Wall", 6 uses "Base", above 6 uses "Fur", and the rest use a
 					// tag equal to the prefab name.
 					if (i == 4 || i == 5) {
-						gtroller.EnableColliders ("Wall");
+						gameController.EnableColliders ("Wall");
 					} else if (i == 6) {
-						gtroller.EnableColliders ("Base");
+						gameController.EnableColliders ("Base");
 					} else if (i > 6) {
-						gtroller.EnableColliders ("Fur");
+						gameController.EnableColliders ("Fur");
 					} else {
-						gtroller.EnableColliders (buildings [i].name);
+						gameController.EnableColliders (buildings [i].name);
 					}
 					StartCoroutine (Build (i));
 					break;
@@ -632,7 +632,7 @@ public class PlayerController : MonoBehaviour {
 		// OnBuild and saving.
 		if (building)
 			Destroy (_building);
-		gtroller.DisableCollidres ();
+		gameController.DisableColliders ();
 		rotateButton.SetActive (false);
 		building = false;
 		repair = false;
@@ -712,7 +712,7 @@ public class PlayerController : MonoBehaviour {
 			_building.GetComponent<BuildingController> ().OnBuild ();
 			_building.GetComponentInChildren<Renderer> ().material.color = Color.white;
 			// buildId here is the prefab index, not the inventory item id.
-			gtroller.OnSaveBuilding (_building.transform.position, _building.transform.eulerAngles, buildId, _building.GetComponent<BuildingController> ());
+			gameController.OnSaveBuilding (_building.transform.position, _building.transform.eulerAngles, buildId, _building.GetComponent<BuildingController> ());
 		}
 	}
 

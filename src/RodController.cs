@@ -10,7 +10,7 @@ public class RodController : MonoBehaviour
     public Transform spawnBobber;
     public GameObject bobberPrefab;
     public InventoryController inventory;
-    private GameObject bober;
+    private GameObject bobber;
     public bool fishing;
     public bool catchFish;
 
@@ -21,27 +21,27 @@ public class RodController : MonoBehaviour
 
     void Update()
     {
-        // bober is only assigned by OnFishing, so the line is drawn only while a cast is out.
+        // bobber is only assigned by OnFishing, so the line is drawn only while a cast is out.
         if (fishing)
         {
-            bober.GetComponent<LineRenderer>().SetPosition(0, spawnBobber.position);
-            bober.GetComponent<LineRenderer>().SetPosition(1, bober.transform.position);
+            bobber.GetComponent<LineRenderer>().SetPosition(0, spawnBobber.position);
+            bobber.GetComponent<LineRenderer>().SetPosition(1, bobber.transform.position);
         }
     }
 
     public void OnFishing()
     {
-        bober = Instantiate(bobberPrefab, spawnBobber.position, bobberPrefab.transform.rotation);
+        bobber = Instantiate(bobberPrefab, spawnBobber.position, bobberPrefab.transform.rotation);
         // Only sets catchFish back to false after granting, so one bite yields exactly one fish.
-        bober.GetComponent<Rigidbody>().AddForce(GetComponentInParent<PlayerController>().transform.forward * force, ForceMode.Impulse);
-        bober.GetComponent<BobberController>().rod = this;
+        bobber.GetComponent<Rigidbody>().AddForce(GetComponentInParent<PlayerController>().transform.forward * force, ForceMode.Impulse);
+        bobber.GetComponent<BobberController>().rod = this;
         fishing = true;
     }
 
     public void GetFish()
     {
         // Destroys the bobber even when nothing was caught.
-        Destroy(bober);
+        Destroy(bobber);
         fishing = false;
         if (catchFish)
         {

@@ -26,7 +26,7 @@ public class SharkController : MonoBehaviour
     public bool menu;
     private bool canAttack;
     public float currHp = 150;
-    private float _rotate = -12;
+    private float attackTilt = -12;
 
 
     IEnumerator Start()
@@ -117,9 +117,9 @@ public class SharkController : MonoBehaviour
     {
         float tempZ = 0;
         // Exact comparison works because MoveTowards lands exactly on the target value.
-        while (tempZ != _rotate)
+        while (tempZ != attackTilt)
         {
-            tempZ = Mathf.MoveTowards(tempZ, _rotate, Time.deltaTime * 20);
+            tempZ = Mathf.MoveTowards(tempZ, attackTilt, Time.deltaTime * 20);
             body.localEulerAngles = new Vector3(tempZ, body.localEulerAngles.y, body.localEulerAngles.z);
             yield return null;
         }
