@@ -53,7 +53,7 @@ public class ChestSlotController : MonoBehaviour, IDropHandler
 								currChest.items [slotNumber] = inv.dragItem; //put dragged
 						// Closing the drag keeps dragItem, which is still read below.
 						inv.CloseDraggerItem ();
-						inv.Slots [inv.slot_FromID].GetComponent<SlotController> ().UpdateSlot (inv);
+						inv.Slots [inv.slot_FromID].UpdateSlot (inv);
 								UpdateSlot (inv.dragItem);
 						} else {
 								currChest.items [slotNumber] = inv.dragItem; //put dragged

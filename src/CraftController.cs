@@ -129,45 +129,42 @@ public class CraftController : MonoBehaviour
 								if (woodNeed >= inventory.Items [woodIds [i]].itemValue) {
 										woodNeed -= inventory.Items [woodIds [i]].itemValue;
 										inventory.Items [woodIds [i]] = new Item ();
-										inventory.Slots [woodIds [i]].GetComponent<SlotController> ().UpdateSlot (inventory);
+										inventory.Slots [woodIds [i]].UpdateSlot (inventory);
 								
 								} else if (woodNeed != 0) {
-										int temp = woodNeed;
+										inventory.Items [woodIds [i]].itemValue -= woodNeed;
 										woodNeed = 0;
-										inventory.Items [woodIds [i]].itemValue -= temp;
 										if (inventory.Items [woodIds [i]].itemValue <= 0)
 												inventory.Items [woodIds [i]] = new Item ();
-										inventory.Slots [woodIds [i]].GetComponent<SlotController> ().UpdateSlot (inventory);
+										inventory.Slots [woodIds [i]].UpdateSlot (inventory);
 								}
 						}
 						for (int i = 0; i < ropeIds.Count; i++) {
 								if (ropeNeed >= inventory.Items [ropeIds [i]].itemValue) {
 										ropeNeed -= inventory.Items [ropeIds [i]].itemValue;
 										inventory.Items [ropeIds [i]] = new Item ();
-										inventory.Slots [ropeIds [i]].GetComponent<SlotController> ().UpdateSlot (inventory);
+										inventory.Slots [ropeIds [i]].UpdateSlot (inventory);
 								
 								} else if (ropeNeed != 0) {
-										int temp = ropeNeed;
+										inventory.Items [ropeIds [i]].itemValue -= ropeNeed;
 										ropeNeed = 0;
-										inventory.Items [ropeIds [i]].itemValue -= temp;
 										if (inventory.Items [ropeIds [i]].itemValue <= 0)
 												inventory.Items [ropeIds [i]] = new Item ();
-										inventory.Slots [ropeIds [i]].GetComponent<SlotController> ().UpdateSlot (inventory);
+										inventory.Slots [ropeIds [i]].UpdateSlot (inventory);
 								}
 						}
 						for (int i = 0; i < metallIds.Count; i++) {
 								if (metallNeed >= inventory.Items [metallIds [i]].itemValue) {
 										metallNeed -= inventory.Items [metallIds [i]].itemValue;
 										inventory.Items [metallIds [i]] = new Item ();
-										inventory.Slots [metallIds [i]].GetComponent<SlotController> ().UpdateSlot (inventory);
+										inventory.Slots [metallIds [i]].UpdateSlot (inventory);
 								
 								} else if (metallNeed != 0) {
-										int temp = metallNeed;
+										inventory.Items [metallIds [i]].itemValue -= metallNeed;
 										metallNeed = 0;
-										inventory.Items [metallIds [i]].itemValue -= temp;
 										if (inventory.Items [metallIds [i]].itemValue <= 0)
 												inventory.Items [metallIds [i]] = new Item ();
-										inventory.Slots [metallIds [i]].GetComponent<SlotController> ().UpdateSlot (inventory);
+										inventory.Slots [metallIds [i]].UpdateSlot (inventory);
 								}
 						}
 						// The crafted count is the database entry's own itemValue.

@@ -93,13 +93,11 @@ public class InventoryController : MonoBehaviour
 				if (draggingItem) {
 						touchLayer.enabled = false;
 						backgroundSlot.enabled = true;
-						Vector3 pos = Input.mousePosition;
 						Vector3 scale = canvas.localScale;
 						// Mouse position is turned into canvas-local space by taking off the
 						// canvas offset and dividing by its x scale.
 						Vector3 center = Input.mousePosition - canvas.localPosition;
-						Vector3 newScale = new Vector3 (center.x, center.y, center.z) / (scale.x);
-						dragItemGameObject.GetComponent<RectTransform> ().localPosition = new Vector3 (newScale.x, newScale.y, newScale.z);
+						dragItemGameObject.GetComponent<RectTransform> ().localPosition = center / scale.x;
 				} else {
 						backgroundSlot.enabled = false;
 						touchLayer.enabled = true;
@@ -258,13 +256,12 @@ public class InventoryController : MonoBehaviour
 								if (value >= Items [i].itemValue) {
 										value -= Items [i].itemValue;
 										Items [i] = new Item ();
-										Slots [i].GetComponent<SlotController> ().UpdateSlot (this);
+										Slots [i].UpdateSlot (this);
 										//удалить оттуда фактически Item
 								} else {
-										int temp = value;
+										Items [i].itemValue -= value;
 										value = 0;
-										Items [i].itemValue -= temp;
-										Slots [i].GetComponent<SlotController> ().UpdateSlot (this);
+										Slots [i].UpdateSlot (this);
 								}
 						}
 				}
@@ -284,9 +281,9 @@ public class InventoryController : MonoBehaviour
 								//вывод инфы о подобранном предмете
 								GameObject statusItem = Instantiate (upItemPrefab);
 								statusItem.transform.SetParent (statusBar, false);
-								statusItem.gameObject.transform.GetChild (0).GetComponent<Image> ().sprite = item.itemIcon;
-								statusItem.gameObject.transform.GetChild (1).GetComponent<Text> ().text = item.itemName;
-								statusItem.gameObject.transform.GetChild (2).GetComponent<Text> ().text = "+" + value;
+								statusItem.transform.GetChild (0).GetComponent<Image> ().sprite = item.itemIcon;
+								statusItem.transform.GetChild (1).GetComponent<Text> ().text = item.itemName;
+								statusItem.transform.GetChild (2).GetComponent<Text> ().text = "+" + value;
 								//проверка на стакающийся предмет или нет
 								if (item.itemType == Item.ItemType.Resources || database.items [i].itemType == Item.ItemType.Food || database.items [i].itemType == Item.ItemType.Build) {
 										checkIfItemExist (id, item, value);
@@ -317,10 +314,10 @@ public class InventoryController : MonoBehaviour
 						} else if (j == Items.Count - 1) {
 								GameObject statusItem = Instantiate (upItemPrefab);
 								statusItem.transform.SetParent (statusBar, false);
-								statusItem.gameObject.transform.GetChild (0).GetComponent<Image> ().enabled = false;
-								statusItem.gameObject.transform.GetChild (1).GetComponent<Text> ().text = "full inventory!";
-								statusItem.gameObject.transform.GetChild (1).GetComponent<Text> ().color = Color.red;
-								statusItem.gameObject.transform.GetChild (2).GetComponent<Text> ().text = "";
+								statusItem.transform.GetChild (0).GetComponent<Image> ().enabled = false;
+								statusItem.transform.GetChild (1).GetComponent<Text> ().text = "full inventory!";
+								statusItem.transform.GetChild (1).GetComponent<Text> ().color = Color.red;
+								statusItem.transform.GetChild (2).GetComponent<Text> ().text = "";
 						}
 				}
 		}

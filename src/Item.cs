@@ -37,7 +37,7 @@ public class Item
 				itemType = type;
 				// The icon is loaded from Resources by the item name, so the sprite file must
 				// carry the exact name.
-				itemIcon = Resources.Load<Sprite> ("" + name);
+				itemIcon = Resources.Load<Sprite> (name);
 				wood = woodPrice;
 				rope = ropePrice;
 				metall = metallPrice;

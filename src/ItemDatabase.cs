@@ -58,9 +58,8 @@ public class ItemDatabase : MonoBehaviour {
 	/// </summary>
 	public Item GetItem(int id) {
 		if(id >= 0 && id < items.Count){
-			Item test = new Item(items[id].itemName, items[id].itemId, items[id].itemDesc, items[id].itemPower, items[id].itemValue,
+			return new Item(items[id].itemName, items[id].itemId, items[id].itemDesc, items[id].itemPower, items[id].itemValue,
 				items[id].itemType, items[id].wood, items[id].rope, items[id].metall);
-			return test;
 		}else{
 			return null;
 		}

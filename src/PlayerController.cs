@@ -646,7 +646,7 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	IEnumerator Build(int buildId){
 		buildPlace.SetActive (true);
-		_building = Instantiate (buildings [buildId], buildPlace.transform.position, Quaternion.identity) as GameObject;
+		_building = Instantiate (buildings [buildId], buildPlace.transform.position, Quaternion.identity);
 		while (building) {
 			if (_building != null) {
 				Ray ray = Camera.main.ScreenPointToRay (new Vector3 (Screen.width / 2, Screen.height / 2, 0));

@@ -195,7 +195,7 @@ public class SharkController : MonoBehaviour
                         {
                             // Aims below and in front of the foundation, e.g. 1.75 down and 2.8
                             // back along the shark's current heading.
-                            target = zoneCheck[i].gameObject.transform.position + Vector3.down * 1.75f - transform.forward * 2.8f;
+                            target = zoneCheck[i].transform.position + Vector3.down * 1.75f - transform.forward * 2.8f;
                             path = false;
                             targetBase = zoneCheck[i].GetComponent<BuildingController>();
                             break;
@@ -212,12 +212,10 @@ public class SharkController : MonoBehaviour
 
     IEnumerator FixRangeCircuit()
     {
-        int idNew;
         while (true)
         {
             yield return new WaitForSeconds(Random.Range(5f, 15f));
-            idNew = Random.Range(0, 4);
-            idTracker = idNew;
+            idTracker = Random.Range(0, 4);
             tracker.circuit = waypointer[idTracker];
             // Switches circuit every 5 to 15 seconds, picking one of the first four entries, so
             // waypointer needs at least four circuits.

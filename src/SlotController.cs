@@ -67,7 +67,7 @@ public class SlotController : MonoBehaviour, IDragHandler, IDropHandler {
 				}
 				inv.Items [slotNumber] = inv.dragItem;
 				inv.CloseDraggerItem ();
-				inv.Slots[inv.slot_FromID].GetComponent<SlotController> ().UpdateSlot (inv);
+				inv.Slots[inv.slot_FromID].UpdateSlot (inv);
 				UpdateSlot(inv);
 			} else {
 				inv.Items[slotNumber] = inv.dragItem;
