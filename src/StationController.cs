@@ -60,7 +60,7 @@ public class StationController : MonoBehaviour {
 			// plot keeps whatever item it had.
 			if(cropplot==true || treeCropplot==true){
 
-				dishes[0].transform.localScale=new Vector3(1f,1f,1f);
+				dishes[0].transform.localScale=Vector3.one;
 
 				if(cropplot==true){item = database.items[26];}
 
@@ -208,7 +208,7 @@ public class StationController : MonoBehaviour {
 	/// </summary>
 	IEnumerator Growth () {
 	while(finishGrowth!=true){
-			dishes[0].transform.localScale=Vector3.MoveTowards(dishes[0].transform.localScale, new Vector3(1f,1f,1f), Time.deltaTime*growthSpeed);
+			dishes[0].transform.localScale=Vector3.MoveTowards(dishes[0].transform.localScale, Vector3.one, Time.deltaTime*growthSpeed);
 			// MoveTowards lands exactly on the target, so the exact compare to 1 does end the
 			// loop.
 			if(dishes[0].transform.localScale.x==1){
